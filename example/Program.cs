@@ -48,17 +48,17 @@ namespace Example
 			Console.WriteLine("effective type " + effective.TypeString + " specializes " + effective.SpecializesTypeString
 				+ " with " + effective.PropertyDefinitionCollection.Size + " static and " + effective.DynamicPropertyDefinitionCollection.Size + " dynamic properties");
 
-			// Copy data into an entity of that type and out again.
-			ServerEntity.SpcfEntity entity = new ServerEntity.SpcfEntity(ServerEntity.SpcfAbstractEntityType.GetDynamicEntityType("Invoice"));
+			// Copy an entity of that type to an SpcfEntityData and back.
+			ServerEntity.SpcfDynamicEntityType invoiceType = ServerEntity.SpcfAbstractEntityType.GetDynamicEntityType("Invoice");
+			ServerEntity.SpcfEntity entity = new ServerEntity.SpcfEntity(invoiceType);
+			entity.SetProperty((ServerEntity.SpcfDynamicPropertyDefinition)invoiceType.FindPropertyDefinitionInClosure("Total"), 5);
 			SpcfEntityData data = new SpcfEntityData();
-			EntityDataHelper.SetDynamicProperties(data, Intuit.Spc.Foundations.Portability.Collections.SpcfHashMap<object, object>.CreateInstance<string, object>());
-			EntityDataHelper.GetDynamicProperties(data).Add("Total", 5);
+			SpcfEntityDataService.CopyToEntityData(entity, data);
+			Console.WriteLine("entity data " + data.TypeString + " Total " + EntityDataHelper.GetDynamicProperties(data).GetItem("Total")
+				+ ", Due set: " + EntityDataHelper.GetDynamicProperties(data).ContainsKey("Due"));
+			EntityDataHelper.GetDynamicProperties(data).Add("Total", 7);
 			SpcfEntityDataService.CopyToEntity(data, entity);
-			Console.WriteLine("entity Total " + entity.GetDynamicProperty("Total"));
-			SpcfEntityData back = new SpcfEntityData();
-			SpcfEntityDataService.CopyToEntityData(entity, back);
-			Console.WriteLine("entity data " + back.TypeString + " Total " + EntityDataHelper.GetDynamicProperties(back).GetItem("Total")
-				+ ", Due set: " + EntityDataHelper.GetDynamicProperties(back).ContainsKey("Due"));
+			Console.WriteLine("entity Total " + entity.GetDynamicProperty("Total") + " (" + entity.GetDynamicProperty("Total").GetType().Name + ")");
 
 			// Turn a criteria DTO into a server criteria and back.
 			SpcfCriteria criteriaDto = new SpcfCriteria();
