@@ -1,27 +1,18 @@
-using System;
 using System.Collections.Generic;
 using Intuit.Spc.Foundations.Portability;
 using Intuit.Spc.Foundations.Portability.Util;
 using Intuit.Spc.Foundations.Subsystem.ClientUtil.Query;
-using Intuit.Spc.Foundations.Subsystem.DataAccess.Entity;
 using Intuit.Spc.Foundations.Subsystem.DataAccess.Util;
 using Intuit.Spc.Foundations.Subsystem.DataAccess.Util.Exception;
-using Intuit.Spc.Foundations.Subsystem.DataAccess.Util.Query;
 using Xunit;
-using SpcfCriteria = Intuit.Spc.Foundations.Subsystem.ClientUtil.Query.SpcfCriteria;
-using SpcfCriteriaOrder = Intuit.Spc.Foundations.Subsystem.ClientUtil.Query.SpcfCriteriaOrder;
-using SpcfPath = Intuit.Spc.Foundations.Subsystem.ClientUtil.Query.SpcfPath;
-using SpcfNotExpression = Intuit.Spc.Foundations.Subsystem.ClientUtil.Query.SpcfNotExpression;
-using SpcfMatchValueExpression = Intuit.Spc.Foundations.Subsystem.ClientUtil.Query.SpcfMatchValueExpression;
-using SpcfMatchPropertyExpression = Intuit.Spc.Foundations.Subsystem.ClientUtil.Query.SpcfMatchPropertyExpression;
-using SpcfInExpression = Intuit.Spc.Foundations.Subsystem.ClientUtil.Query.SpcfInExpression;
-using SpcfBetweenExpression = Intuit.Spc.Foundations.Subsystem.ClientUtil.Query.SpcfBetweenExpression;
-using SpcfExtensionPropertyId = Intuit.Spc.Foundations.Subsystem.ClientUtil.Query.SpcfExtensionPropertyId;
-using SpcfDynamicPropertyId = Intuit.Spc.Foundations.Subsystem.ClientUtil.Query.SpcfDynamicPropertyId;
-using SpcfCustomFieldId = Intuit.Spc.Foundations.Subsystem.ClientUtil.Query.SpcfCustomFieldId;
+using ISpcfExpression = Intuit.Spc.Foundations.Subsystem.DataAccess.Util.Query.ISpcfExpression;
+using SpcfAbstractEntityType = Intuit.Spc.Foundations.Subsystem.DataAccess.Entity.SpcfAbstractEntityType;
+using SpcfEntityCriteria = Intuit.Spc.Foundations.Subsystem.DataAccess.Entity.SpcfEntityCriteria;
+using SpcfEntityPath = Intuit.Spc.Foundations.Subsystem.DataAccess.Entity.SpcfEntityPath;
 using ServerCriteriaOrder = Intuit.Spc.Foundations.Subsystem.DataAccess.Util.Query.SpcfCriteriaOrder;
 using ServerExpression = Intuit.Spc.Foundations.Subsystem.DataAccess.Util.Query.SpcfExpression;
 using ServerMatchValueExpression = Intuit.Spc.Foundations.Subsystem.DataAccess.Util.Query.SpcfMatchValueExpression;
+using ServerPath = Intuit.Spc.Foundations.Subsystem.DataAccess.Util.Query.SpcfPath;
 
 namespace ClientUtil.Tests
 {
@@ -195,7 +186,7 @@ namespace ClientUtil.Tests
 				paths.Add(path);
 			}
 
-			List<Intuit.Spc.Foundations.Subsystem.DataAccess.Util.Query.SpcfPath> serverPaths = TestModel.Items(SpcfQueryService.CopyToServerPaths(paths).Iterator);
+			List<ServerPath> serverPaths = TestModel.Items(SpcfQueryService.CopyToServerPaths(paths).Iterator);
 
 			Assert.Equal(2, serverPaths.Count);
 			Assert.Equal("[SpcfBasicPropertyId(Orders), SpcfBasicPropertyId(Lines)]", serverPaths[0].ToString());
