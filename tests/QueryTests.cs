@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Intuit.Spc.Foundations.Portability;
 using Intuit.Spc.Foundations.Portability.Util;
 using Intuit.Spc.Foundations.Subsystem.ClientUtil.Query;
@@ -169,6 +170,21 @@ namespace ClientUtil.Tests
 			Assert.Equal(new[] { "1.5", "2.5" }, new[] { between.LowValue, between.HighValue });
 
 			Assert.Equal(server, SpcfQueryService.CopyToServerCriteria(typeString, dto));
+
+			// Numbers cross as invariant text whatever the culture, both ways.
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+			try
+			{
+				SpcfCriteria german = SpcfQueryService.CopyToCriteriaDto(server);
+				between = (SpcfBetweenExpression)TestModel.Items(german.ExpressionCollection.Iterator)[16];
+				Assert.Equal(new[] { "1.5", "2.5" }, new[] { between.LowValue, between.HighValue });
+				Assert.Equal(server, SpcfQueryService.CopyToServerCriteria(typeString, german));
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]
@@ -209,6 +225,11 @@ namespace ClientUtil.Tests
 			SpcfCriteria badValue = new SpcfCriteria();
 			badValue.AddExpression(Match("Age", SpcfMatchValueKind.Equal, "old"));
 			Assert.Throws<SpcfTypeMismatchException>(() => SpcfQueryService.CopyToServerCriteria(TestModel.CustomerType, badValue));
+
+			// An empty value is no number: it is refused, not read as 0.
+			SpcfCriteria emptyValue = new SpcfCriteria();
+			emptyValue.AddExpression(Match("Visits", SpcfMatchValueKind.Equal, ""));
+			Assert.Throws<SpcfTypeMismatchException>(() => SpcfQueryService.CopyToServerCriteria(TestModel.CustomerType, emptyValue));
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Intuit.Spc.Foundations.Portability;
 using Intuit.Spc.Foundations.Portability.Collections;
 using Intuit.Spc.Foundations.Portability.Reflect;
@@ -442,26 +443,25 @@ namespace Intuit.Spc.Foundations.Subsystem.ClientUtil.Query
             {
                 if(actualPropertyType == typeof(Boolean))
                 {
-                    // Convert.ToBoolean on a string accepts only "True" or "False", ignoring case
-                    // and surrounding white space. "1" or "yes" fails and becomes a
-                    // TypeMismatchException.
-                    return Convert.ToBoolean(fromValue);
+                    // Boolean.Parse accepts only "True" or "False", ignoring case and surrounding
+                    // white space. "1" or "yes" fails and becomes a TypeMismatchException.
+                    return Boolean.Parse(fromValue);
                 }
                 else if(actualPropertyType == typeof(int))
                 {
-                    // Convert.ToInt32 parses with the current culture. Text outside the Int32
-                    // range, such as "3000000000", overflows and becomes a TypeMismatchException.
-                    return Convert.ToInt32(fromValue);
+                    // Numbers are parsed in the invariant culture, as the server side writes them.
+                    // Text outside the Int32 range, such as "3000000000", overflows and becomes a
+                    // TypeMismatchException.
+                    return Int32.Parse(fromValue, CultureInfo.InvariantCulture);
                 }
                 else if(actualPropertyType == typeof(long))
                 {
-                    // A null string here yields 0, not an error, because Convert.ToInt64(string)
-                    // returns zero for null. The Int32 and Double conversions behave the same way.
-                    return Convert.ToInt64(fromValue);
+                    // A null string is rejected here, as in every conversion but the string one.
+                    return Int64.Parse(fromValue, CultureInfo.InvariantCulture);
                 }
                 else if(actualPropertyType == typeof(double))
                 {
-                    return Convert.ToDouble(fromValue);
+                    return Double.Parse(fromValue, CultureInfo.InvariantCulture);
                 }
                 else if(actualPropertyType == typeof(SpcfDecimal))
                 {

@@ -2,6 +2,7 @@ namespace Intuit.Spc.Foundations.Subsystem.ClientUtil.Query
 {
 
 using System;
+using System.Globalization;
 using Intuit.Spc.Foundations.Portability;
 using Intuit.Spc.Foundations.Portability.Util;
 using Intuit.Spc.Foundations.Portability.Collections;
@@ -262,8 +263,8 @@ public sealed class SpcfQueryServerToDtoTransforms
     }
 
     /// <summary>
-    /// Calendar values are sent as ISO 8601 text; everything else uses ToString, so a null value
-    /// throws here.
+    /// Calendar values are sent as ISO 8601 text; everything else uses ToString, numbers in the
+    /// invariant culture, so a null value throws here.
     /// </summary>
     private static string Coerce(Object obj)
     {
@@ -271,7 +272,7 @@ public sealed class SpcfQueryServerToDtoTransforms
         {
             return ((SpcfCalendar)obj).ToISO8601();
         }
-        return obj.ToString();
+        return obj is IFormattable ? ((IFormattable)obj).ToString(null, CultureInfo.InvariantCulture) : obj.ToString();
     }
 
     private static SpcfMatchValueExpression CopyToMatchValueExpressionDto(ServerQuery.SpcfMatchValueExpression expression)
