@@ -288,25 +288,25 @@ namespace Intuit.Spc.Foundations.Subsystem.ClientUtil.Metadata
 			ServerDynamicPropertyDefinition sourced = null;
 			// Existing persistent properties are indexed by name before clearing; a later
 			// duplicate name replaces an earlier one in the map.
-			SpcfHashMap<string, ServerDynamicPropertyDefinition> theAdded = SpcfHashMap<object, object>.CreateInstance<string, ServerDynamicPropertyDefinition>();
+			SpcfHashMap<string, ServerDynamicPropertyDefinition> existingByName = SpcfHashMap<object, object>.CreateInstance<string, ServerDynamicPropertyDefinition>();
 			ISpcfIterator<ServerDynamicPropertyDefinition> existing = entityType.PersistentDynamicPropertyDefinitionsIterator;
 			while (existing.HasNext())
 			{
 				sourced = existing.Next();
-				theAdded.Add(sourced.Name, sourced);
+				existingByName.Add(sourced.Name, sourced);
 			}
 			// Clearing must follow the snapshot above, since the iterator reads the very
 			// definitions being removed.
 			EntityHelper.ClearForUpdate(entityType);
 
-			ISpcfIterator<SpcfDynamicPropertyDefinitionDto> withMetadata = dynamicEntityTypeDto.DynamicPropertyDefinitionCollection.Iterator;
-			while (withMetadata.HasNext())
+			ISpcfIterator<SpcfDynamicPropertyDefinitionDto> propertyDtos = dynamicEntityTypeDto.DynamicPropertyDefinitionCollection.Iterator;
+			while (propertyDtos.HasNext())
 			{
-				SpcfDynamicPropertyDefinitionDto propertyDef = withMetadata.Next();
+				SpcfDynamicPropertyDefinitionDto propertyDef = propertyDtos.Next();
 				// Every DTO property is rebuilt, so a server property whose name is absent from
 				// the DTO is dropped from the type.
 				sourced = CopyToServerDynamicPropertyDefinition(propertyDef);
-				ServerDynamicPropertyDefinition match = theAdded.GetItem(propertyDef.Name);
+				ServerDynamicPropertyDefinition match = existingByName.GetItem(propertyDef.Name);
 				// A property with a matching name keeps its old dynamic position; new names get
 				// whatever position the server assigns.
 				if (match != null)

@@ -107,8 +107,7 @@ namespace Intuit.Spc.Foundations.Subsystem.ClientUtil.Metadata
 				ServerDynamicEntityType dynamicEntityType = (ServerDynamicEntityType)source;
 				effectiveEntityTypeDto.CustomizesTypeString = dynamicEntityType.CustomizesTypeString;
 				effectiveEntityTypeDto.Name = dynamicEntityType.Name;
-				string fullDynamicTypeName = SpcfEntityNamesAndTypes.CreateFullDynamicTypeName(dynamicEntityType.Name,dynamicEntityType.ModelName, dynamicEntityType.ModelVersion);
-				effectiveEntityTypeDto.TypeString = fullDynamicTypeName;
+				effectiveEntityTypeDto.TypeString = SpcfEntityNamesAndTypes.CreateFullDynamicTypeName(dynamicEntityType.Name,dynamicEntityType.ModelName, dynamicEntityType.ModelVersion);
 			}
 			else
 			{
