@@ -3,7 +3,7 @@ using System;
 namespace Intuit.Spc.Foundations.Subsystem.ClientUtil.Metadata
 {
 	/// <summary>
-	/// A type instances as must can posses and in what make them unique.
+	/// Describes a property that the instances of a type must or can possess.
 	/// </summary>
 	[Serializable]
 	public class SpcfPropertyDefinition : SpcfAbstractPropertyDefinition
